@@ -73,15 +73,15 @@ namespace VigilGarbenia.UI
 			this.SuspendLayout();
 
 			AddLabel("Door:", 12);
-			this.txtName.Location = new System.Drawing.Point(130, 12);
+			this.txtName.Location = new System.Drawing.Point(150, 12);
 			this.txtName.ReadOnly = true;
 			this.txtName.Size = new System.Drawing.Size(180, 21);
 			AddLabel("Camera:", 39);
 			this.cbCamera.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cbCamera.Location = new System.Drawing.Point(130, 39);
+			this.cbCamera.Location = new System.Drawing.Point(150, 39);
 			this.cbCamera.Size = new System.Drawing.Size(180, 21);
 			AddLabel("POS/ATM Register:", 66);
-			this.udPOSRegister.Location = new System.Drawing.Point(130, 66);
+			this.udPOSRegister.Location = new System.Drawing.Point(150, 66);
 			this.udPOSRegister.Maximum = 9999;
 			this.udPOSRegister.Size = new System.Drawing.Size(70, 21);
 			this.Controls.Add(this.txtName);
@@ -95,18 +95,18 @@ namespace VigilGarbenia.UI
 			{
 				AddLabel(Door.InputNames[x] + " input:", y);
 				udInputs[x] = new System.Windows.Forms.NumericUpDown();
-				udInputs[x].Location = new System.Drawing.Point(130, y);
+				udInputs[x].Location = new System.Drawing.Point(150, y);
 				udInputs[x].Maximum = 9999;
 				udInputs[x].Size = new System.Drawing.Size(70, 21);
 				this.Controls.Add(udInputs[x]);
 			}
 
-			this.btnOK.Location = new System.Drawing.Point(154, y + 8);
+			this.btnOK.Location = new System.Drawing.Point(174, y + 8);
 			this.btnOK.Size = new System.Drawing.Size(75, 23);
 			this.btnOK.Text = "OK";
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.btnCancel.Location = new System.Drawing.Point(235, y + 8);
+			this.btnCancel.Location = new System.Drawing.Point(255, y + 8);
 			this.btnCancel.Size = new System.Drawing.Size(75, 23);
 			this.btnCancel.Text = "Cancel";
 			this.Controls.Add(this.btnOK);
@@ -114,7 +114,7 @@ namespace VigilGarbenia.UI
 
 			this.AcceptButton = this.btnOK;
 			this.CancelButton = this.btnCancel;
-			this.ClientSize = new System.Drawing.Size(322, y + 43);
+			this.ClientSize = new System.Drawing.Size(342, y + 43);
 			this.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
