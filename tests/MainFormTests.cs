@@ -109,6 +109,8 @@ namespace VigilGarbenia.Tests
             Get<NumericUpDown>(form, "udExternalDIOPort").Value = 1234;
             Assert.Equal(5, settings.POSConnection);
             Assert.Equal(1234, settings.VigilExternalDIOPort);
+            Call(form, "SaveVigilSettings");
+            Assert.Null(VigilRegistry("").OpenSubKey("POSSettings"));
 
             Get<Button>(form, "btnCancel").PerformClick();
             settings = Get<Settings>(form, "settings");
