@@ -50,15 +50,16 @@ class Database:
 
     def run(self, sql):
         name, _, rest = sql.strip().partition(' ')
+        name = name.lower()
         try:
             with self.lock:
-                if name.lower() in PROCEDURES:
-                    count, insert, used = PROCEDURES[name.lower()]
+                if name in PROCEDURES:
+                    count, insert, used = PROCEDURES[name]
                     args = next(csv.reader([rest], quotechar="'", skipinitialspace=True))
                     if len(args) != count:
                         return error('%s expects %d arguments' % (name, count))
                     cursor = self.db.execute(insert, [int(a) for a in args[:used]])
-                    if name.lower() == 'sp_insert_dio_alarm':
+                    if name == 'sp_insert_dio_alarm':
                         return rows(['new_idx'], [[cursor.lastrowid]])
                     return done(0x10, 1)
                 cursor = self.db.execute(sql)

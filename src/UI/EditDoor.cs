@@ -53,14 +53,13 @@ namespace VigilGarbenia.UI
 			DialogResult = DialogResult.OK;
 		}
 
-		private Label AddLabel(string text, int y)
+		private void AddLabel(string text, int y)
 		{
 			Label label = new Label();
 			label.AutoSize = true;
 			label.Location = new Point(12, y + 3);
 			label.Text = text;
 			Controls.Add(label);
-			return label;
 		}
 
 		private void InitializeComponent()
