@@ -34,13 +34,14 @@ namespace VigilGarbenia
             }
             set
             {
-                // Replaces the serialized Doors list with the dictionary's values. The getter
-                // keeps returning the map built by LoadDoorsDictionary.
+                // Replaces the serialized Doors list with the dictionary's values, and rebuilds the
+                // map from them.
                 Doors.Clear();
                 foreach (string door in value.Keys)
                 {
                     Doors.Add(value[door]);
                 }
+                LoadDoorsDictionary();
             }
         }
 
@@ -94,7 +95,7 @@ namespace VigilGarbenia
         public bool IsStale()
         {
             // Compares with a fresh load of the file. That load writes defaults first if the file
-            // is missing or unreadable.
+            // is missing.
             return HashCode != CalculateHashCode(LoadSettings());
         }
 
@@ -104,8 +105,8 @@ namespace VigilGarbenia
         }
 
         /// <summary>
-        /// Reads the file, or falls back to defaults. A missing file, or one that fails to
-        /// deserialize (the error is swallowed), is replaced on disk by a default Settings.
+        /// Reads the file, or falls back to defaults. A missing file is written with a default
+        /// Settings; one that fails to deserialize (the error is swallowed) is kept as it is.
         /// </summary>
         private static Settings LoadSettings()
         {
@@ -127,7 +128,7 @@ namespace VigilGarbenia
             if (settings == null)
             {
                 settings = new Settings();
-                settings.Save();
+                if (!File.Exists(settingsFileName)) settings.Save();
             }
             settings.LoadDoorsDictionary();
             settings.HashCode = CalculateHashCode(settings);
@@ -156,10 +157,12 @@ namespace VigilGarbenia
                 {
                     XmlSerializer xmlser = new XmlSerializer(typeof(Settings));
                     xmlser.Serialize(xw, settings);
-                    HashAlgorithm hash = SHA1.Create();
-                    // The SHA-1 digest is 20 bytes, so the result is 59 characters: 20 hex pairs
-                    // joined by 19 dashes, for example "3F-A0-...".
-                    return BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(sw.ToString())));
+                    using (HashAlgorithm hash = SHA1.Create())
+                    {
+                        // The SHA-1 digest is 20 bytes, so the result is 59 characters: 20 hex pairs
+                        // joined by 19 dashes, for example "3F-A0-...".
+                        return BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(sw.ToString())));
+                    }
                 }
             }
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -34,13 +35,16 @@ namespace VigilGarbenia.Tests
             Assert.False(settings.DoorsDictionary.ContainsKey("Front Door"));
             Assert.False(settings.IsStale());
 
+            settings.DoorsDictionary = new Dictionary<string, Door> { { "Garage", new Door { Name = "Garage" } } };
+            Assert.Equal(new[] { "Garage" }, settings.DoorsDictionary.Keys);
+
             new Settings { POSConnection = 12 }.Save();
             Assert.True(settings.IsStale());
             Assert.Equal(12, Settings.GetInstance(true).POSConnection);
         }
 
         [Fact]
-        public void MissingOrUnreadableFileIsReplacedByDefaults()
+        public void MissingFileIsWrittenWithDefaultsAndAnUnreadableOneIsKept()
         {
             Settings settings = Settings.GetInstance(true);
             Assert.True(File.Exists(SettingsFile));
@@ -50,7 +54,8 @@ namespace VigilGarbenia.Tests
             File.WriteAllText(SettingsFile, "not xml");
             settings = Settings.GetInstance(true);
             Assert.Equal(256, settings.POSConnection);
-            Assert.Contains("<POSConnection>256</POSConnection>", File.ReadAllText(SettingsFile));
+            Assert.False(settings.IsStale());
+            Assert.Equal("not xml", File.ReadAllText(SettingsFile));
         }
     }
 }
