@@ -127,6 +127,23 @@ namespace VigilGarbenia.Tests
         }
 
         [Fact]
+        public void ADatabaseErrorStopsTheConfigurationBeforeTheDeviceIsReplaced()
+        {
+            Vigil.AutoConfigureVigilAlarms(settings);
+            string port = Environment.GetEnvironmentVariable("VIGIL_DB_PORT");
+            Environment.SetEnvironmentVariable("VIGIL_DB_PORT", "1");
+            try
+            {
+                Assert.Throws<SqlException>(() => Vigil.AutoConfigureVigilAlarms(settings));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("VIGIL_DB_PORT", port);
+            }
+            Assert.Equal(4, VigilRegistry(DeviceKey + 0).GetValue("InputNumber"));
+        }
+
+        [Fact]
         public void RestartServerReplacesTheRunningServer()
         {
             string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));

@@ -310,20 +310,17 @@ namespace VigilGarbenia.UI
         {
             SqlDataReader reader = null;
 
-            try
+            // A connection or statement error is not caught: it stops the configuration and
+            // reaches the caller. The connection is opened only once and then reused by later
+            // calls in the same using block.
+            if (conn.State != ConnectionState.Open) conn.Open();
+            using (SqlCommand cmd = conn.CreateCommand())
             {
-                // The connection is opened only once and then reused by later calls in the same
-                // using block.
-                if (conn.State != ConnectionState.Open) conn.Open();
-                using (SqlCommand cmd = conn.CreateCommand())
-                {
-                    cmd.CommandText = sql;
-                    // The reader stays open after the command is disposed. Callers close it before
-                    // issuing the next command on the same connection.
-                    reader = cmd.ExecuteReader();
-                }
+                cmd.CommandText = sql;
+                // The reader stays open after the command is disposed. Callers close it before
+                // issuing the next command on the same connection.
+                reader = cmd.ExecuteReader();
             }
-            catch { }
 
             return reader;
         }
