@@ -329,13 +329,13 @@ namespace VigilGarbenia.UI
         private void StopService()
         {
             // Stop throws if the service is missing or already stopped. The exception is swallowed
-            // so applying continues. WaitForStatus has no timeout and blocks the UI thread.
+            // so applying continues, and so is the timeout when it has not stopped in 30 seconds.
             ServiceController service = new ServiceController("VIGIL Garbenia Service");
 
             try
             {
                 service.Stop();
-                service.WaitForStatus(ServiceControllerStatus.Stopped);
+                service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
             }
             catch
             {
@@ -347,14 +347,14 @@ namespace VigilGarbenia.UI
         /// </summary>
         private void StartService()
         {
-            // Start failures are swallowed the same way, and the wait for Running also blocks
-            // without a timeout.
+            // Start failures are swallowed the same way, and the wait for Running also gives up
+            // after 30 seconds.
             ServiceController service = new ServiceController("VIGIL Garbenia Service");
 
             try
             {
                 service.Start();
-                service.WaitForStatus(ServiceControllerStatus.Running);
+                service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
             }
             catch
             {
@@ -424,6 +424,7 @@ namespace VigilGarbenia.UI
             {
                 //Nothing to do
             }
+            service.Dispose();
 
             // The form and the tray share one icon, which shows the service state.
             Icon = serviceIsRunning ? Resources.service_on : Resources.service_off;
@@ -460,9 +461,11 @@ namespace VigilGarbenia.UI
         /// <param name="e">Event args</param>
         private void mnuTrayExit_Click(object sender, System.EventArgs e)
         {
-            // Tray Exit skips OkayToHide, so unsaved edits are not offered for saving. File Exit
-            // does offer it.
-            Application.Exit();
+            // Like File Exit, unsaved edits are offered for saving first.
+            if (OkayToHide())
+            {
+                Application.Exit();
+            }
         }
 
         /// <summary>
