@@ -12,7 +12,7 @@ mkdir -p "$key"
 echo "<values><value name=\"DevelopmentAppPath\" type=\"string\">$PWD/stubs</value></values>" > "$key/values.xml"
 python3 stubs/vigildb.py .local/vigil.db &
 db=$!
-trap 'kill $db; pkill -x vigil.exe' EXIT
+trap 'kill $db || true; pkill -x vigil.exe' EXIT
 stubs/vigil/vigil.exe &
 # settings.xml's path is built with a backslash: MONO_IOMAP maps it.
 export MONO_IOMAP=all
