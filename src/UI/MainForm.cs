@@ -330,7 +330,7 @@ namespace VigilGarbenia.UI
         {
             // Stop throws if the service is missing or already stopped. The exception is swallowed
             // so applying continues, and so is the timeout when it has not stopped in 30 seconds.
-            ServiceController service = new ServiceController("VIGIL Garbenia Service");
+            ServiceController service = new ServiceController(Settings.SERVICE_NAME);
 
             try
             {
@@ -349,7 +349,7 @@ namespace VigilGarbenia.UI
         {
             // Start failures are swallowed the same way, and the wait for Running also gives up
             // after 30 seconds.
-            ServiceController service = new ServiceController("VIGIL Garbenia Service");
+            ServiceController service = new ServiceController(Settings.SERVICE_NAME);
 
             try
             {
@@ -413,7 +413,7 @@ namespace VigilGarbenia.UI
             // status query is still running.
             tmrCheckService.Stop();
             bool serviceIsRunning = false;
-            ServiceController service = new ServiceController("VIGIL Garbenia Service");
+            ServiceController service = new ServiceController(Settings.SERVICE_NAME);
 
             try
             {
