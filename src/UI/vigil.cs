@@ -64,7 +64,7 @@ namespace VigilGarbenia.UI
                 // from Device0.
                 if (device == null) break;
 
-                if ((int)device.GetValue("Type") == (int)global::Vigil.Dvr.Server.RegistrySettings.RemoteDIOType.Garbenia &&
+                if ((int)device.GetValue("Type") == (int)RegistrySettings.RemoteDIOType.Garbenia &&
                     (string)device.GetValue("Username") == "Garbenia")
                 {
                     oldKey = device;
@@ -165,7 +165,7 @@ namespace VigilGarbenia.UI
             RegistryKey deviceKey = regKey.CreateSubKey("Device" + deviceNum);
 
             // Fill in stuff
-            deviceKey.SetValue("Type", (int)global::Vigil.Dvr.Server.RegistrySettings.RemoteDIOType.Garbenia, RegistryValueKind.DWord);
+            deviceKey.SetValue("Type", (int)RegistrySettings.RemoteDIOType.Garbenia, RegistryValueKind.DWord);
             deviceKey.SetValue("Username", "Garbenia", RegistryValueKind.String);
             deviceKey.SetValue("IPPort", settings.VigilExternalDIOPort, RegistryValueKind.DWord);
 
@@ -291,7 +291,7 @@ namespace VigilGarbenia.UI
             RegistryKey view32Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             // CreateSubKey creates the channel key if it is missing, so even reading a name leaves
             // the key behind.
-            return view32Key.CreateSubKey(@"SOFTWARE\ZenleBex\Vigil DVR\Channel" + camera);
+            return view32Key.CreateSubKey(REG_ROOT_VIGIL + @"\Channel" + camera);
         }
 
         private static RegistryKey GetPOSRegistryKey()
@@ -303,13 +303,11 @@ namespace VigilGarbenia.UI
         private static RegistryKey GetDIORegistryKey()
         {
             RegistryKey view32Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-            return view32Key.CreateSubKey(Vigil.REG_ROOT_VIGIL_DIO);
+            return view32Key.CreateSubKey(REG_ROOT_VIGIL_DIO);
         }
 
         private static SqlDataReader ExecuteDatabaseQuery(SqlConnection conn, string sql)
         {
-            SqlDataReader reader = null;
-
             // A connection or statement error is not caught: it stops the configuration and
             // reaches the caller. The connection is opened only once and then reused by later
             // calls in the same using block.
@@ -319,10 +317,8 @@ namespace VigilGarbenia.UI
                 cmd.CommandText = sql;
                 // The reader stays open after the command is disposed. Callers close it before
                 // issuing the next command on the same connection.
-                reader = cmd.ExecuteReader();
+                return cmd.ExecuteReader();
             }
-
-            return reader;
         }
     }
 }
