@@ -188,11 +188,8 @@ namespace VigilGarbenia.UI
                             // of the earlier devices.
                             using (SqlDataReader reader = ExecuteDatabaseQuery(conn, "sp_insert_dio_alarm " + (input + alarmInputNumberStart) + ", 5, 1, 1, 1, 0, 0, '', -10, 0, '', '', '', '', 0, 0, 0, 0, 0, 0, 0"))
                             {
-                                if (reader != null)
-                                {
-                                    reader.Read();
-                                    idx = Convert.ToInt32(reader["new_idx"]);
-                                }
+                                reader.Read();
+                                idx = Convert.ToInt32(reader["new_idx"]);
                             }
 
                             if (idx > 0)
