@@ -37,9 +37,9 @@ namespace VigilGarbenia
                 // Replaces the serialized Doors list with the dictionary's values, and rebuilds the
                 // map from them.
                 Doors.Clear();
-                foreach (string door in value.Keys)
+                foreach (string doorName in value.Keys)
                 {
-                    Doors.Add(value[door]);
+                    Doors.Add(value[doorName]);
                 }
                 LoadDoorsDictionary();
             }
