@@ -7,7 +7,7 @@ using Xunit;
 namespace VigilGarbenia.Tests
 {
     /// <summary>
-    /// The main window's jobs, through the handlers that its controls and timers call. Prompts
+    /// What the main window does, through the handlers that its controls and timers call. Prompts
     /// (MessageBox) are left out: the tests call what the handlers call after them.
     /// </summary>
     public class MainFormTests : TestEnvironment, IDisposable
